@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Visual themes available.
+/// </summary>
+public enum arDecorations{ Green,Desert };
