@@ -87,7 +87,7 @@ public static class Host
 		GameObject terra = Shape("terra", esc.transform, new Vector3(0, -0.5f, 3.75f), "mtTerra");
 		terra.layer = 9;
 		Box(terra, Vector3.zero, new Vector3(18, 1, 20.5f), false);
-		GameObject valla = Shape("valla", esc.transform, new Vector3(-7.5f, 2, 4), "mtValla");
+		GameObject valla = Shape("valla", esc.transform, new Vector3(-6.5f, 2, 4), "mtValla");
 		Box(valla, Vector3.zero, new Vector3(0.5f, 4, 11), false);
 
 		GameObject canica = Obj("pfCanicaPlayer", null, new Vector3(0, 0.2f, 0));
@@ -110,6 +110,8 @@ public static class Host
 		GameObject bossa = Obj("bossa", forat.transform, Vector3.zero);
 		bossa.tag = "bossaTrigger";
 		Box(bossa, new Vector3(0, 0.25f, 0), new Vector3(1.2f, 0.5f, 1.2f), true);
+		// A low lip behind it keeps a quick marble from rolling on.
+		Box(Shape("vora", forat.transform, new Vector3(0, 0.15f, 0.9f)), Vector3.zero, new Vector3(1.6f, 0.3f, 0.2f), false);
 		GameObject ps = Obj("Particle System", forat.transform, Vector3.zero);
 		ps.AddComponent<ParticleEmitter>();
 		Paint(ps.AddComponent<ParticleRenderer>(), "mtParticles");
@@ -129,24 +131,24 @@ public static class Host
 		Shape("botoGrf", b.transform, new Vector3(0, 0.1f, 0));
 		b.AddComponent<boto>().Set("boto1", true, false, false, 0, "portal", "porta1");
 
-		// 90: the gate porta1, closed, open for 10 s when switched; the second chance behind it.
+		// 90: the gate porta1, closed, open for 15 s when switched; the second chance behind it.
 		GameObject pt = Obj("porta1", null, At(90, 6));
 		GameObject door = Shape("porta", pt.transform, new Vector3(0, 1, 0));
 		door.tag = "porta";
 		Box(door, Vector3.zero, new Vector3(0.4f, 2, 3), false);
-		pt.AddComponent<portal>().Set("porta1", false, false, true, 10, false, 0, 0, 0, false, 1, 1);
+		pt.AddComponent<portal>().Set("porta1", false, false, true, 15, false, 0, 0, 0, false, 1, 1);
 		GameObject pl = Obj("plus", null, At(90, 8, 0.5f));
 		Ball(pl, Vector3.zero, 0.5f, true);
 		Shape("glow", pl.transform, Vector3.zero);
 		Shape("simbol", pl.transform, Vector3.zero);
 		pl.AddComponent<plus>();
 
-		// 120: a gravity field pulling inwards.
+		// 120: a gravity field pushing outwards.
 		GameObject cp = Obj("camp1", null, At(120, 6));
 		cp.tag = "camp";
 		Ball(cp, Vector3.zero, 2, true);
 		Shape("antena", cp.transform, new Vector3(0, 0.5f, 0));
-		cp.AddComponent<camp>().Set("camp1", 300, 2, false, true, false, false, 0, false, 0, 0, 0);
+		cp.AddComponent<camp>().Set("camp1", 300, 2, true, true, false, false, 0, false, 0, 0, 0);
 
 		// 150: fire.
 		GameObject f = Obj("foc1", null, At(150, 5));
@@ -155,13 +157,13 @@ public static class Host
 		Obj("foc", f.transform, Vector3.zero).AddComponent<ParticleEmitter>();
 		f.AddComponent<foc>().Set("foc1", true, false, false, 0, false, 0, 0, 0);
 
-		// 180: an electric ray across the way, 5 s on and 1 s off.
+		// 180: an electric ray across the way, 8 s on and 2 s off.
 		GameObject b1 = Shape("bolt1", null, new Vector3(-1.5f, 0, -5));
 		GameObject b2 = Shape("bolt2", null, new Vector3(1.5f, 0, -5));
 		b1.tag = b2.tag = "bolt";
 		bolt e = b1.AddComponent<bolt>();
 		e.nomDestination = "bolt2";
-		e.Set("bolt1", true, false, false, 0, true, 5, 1, 0);
+		e.Set("bolt1", true, false, false, 0, true, 8, 2, 0);
 		b2.AddComponent<bolt>().Set("bolt2", true, false, false, 0, false, 0, 0, 0);
 
 		// 210: a teleport whose partner stands 3 m right of the hole and lets the marble out towards it.

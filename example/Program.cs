@@ -30,20 +30,25 @@ public static class Program
 		Engine.LoadScene(scene);
 
 		string line;
-		while ((line = Console.ReadLine()) != null) {
-			int hash = line.IndexOf('#');
-			if (hash >= 0) line = line.Substring(0, hash);
-			string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-			if (w.Length == 0) continue;
-			if (w[0] == "quit") break;
-			bool ok;
-			try { ok = Command(w); }
-			catch (FormatException) { ok = false; }
-			catch (IndexOutOfRangeException) { ok = false; }
-			if (!ok) Console.WriteLine("? " + line.Trim());
-		}
+		while ((line = Console.ReadLine()) != null && Exec(line)) {}
 		Engine.Quit();
 		return 0;
+	}
+
+	// One typed command; false on quit. The tests type theirs through here too.
+	public static bool Exec(string line)
+	{
+		int hash = line.IndexOf('#');
+		if (hash >= 0) line = line.Substring(0, hash);
+		string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0) return true;
+		if (w[0] == "quit") return false;
+		bool ok;
+		try { ok = Command(w); }
+		catch (FormatException) { ok = false; }
+		catch (IndexOutOfRangeException) { ok = false; }
+		if (!ok) Console.WriteLine("? " + line.Trim());
+		return true;
 	}
 
 	static bool Command(string[] w)
@@ -106,10 +111,11 @@ public static class Program
 	// click NAME [N]: the object's screen point through camera N (creation order, default 0).
 	static bool ClickObject(string[] w)
 	{
-		int n = 0;
+		int n;
 		int last = w.Length;
 		if (w.Length > 2 && int.TryParse(w[w.Length - 1], out n)) last--;
 		else n = 0;
+		// A name may hold spaces ("Particle System").
 		string name = string.Join(" ", w, 1, last - 1);
 		GameObject go = GameObject.Find(name);
 		Camera[] cams = Camera.allCameras;

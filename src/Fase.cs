@@ -285,6 +285,8 @@ public class Fase {
 	public void Reset()
 	{
 		canicasAchieved = 0;
+		flagGua = false;
+		flagPlus = false;
 	}
 	
 	

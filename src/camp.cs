@@ -42,6 +42,7 @@ public class camp : intermitent {
 		// base.
 		forsaMax = _forsaMax;
 		radi = _radi;
+		flagOut = _flagOut;
 		
 		Set(
 			_nom,

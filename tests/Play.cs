@@ -1,5 +1,4 @@
-// Drives the game as its user does: the example's scenes, the engine's frames and typed input.
-using System;
+// Drives the game as its user does: the example's scenes, the engine's frames and the typed commands.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -10,14 +9,26 @@ public static class Play
 {
 	public static List<string> Reports = new List<string>();
 
-	// A fresh start: empty prefs, the host's scenes, the first scene loaded.
+	// A known state: the free edition, the game's own reset paths run in the menu, then the scene.
 	public static void Start(string scene)
 	{
 		Engine.Reset();
-		Reports.Clear();
 		Engine.Reporter = Reports.Add;
 		Host.Setup();
+		Shared.version = 0;
+		Engine.LoadScene("menu");
+		Engine.Frame();
+		Fases.ResetGame();
+		GameObject.Find("MenuController").GetComponent<Factory>().ResetPlayerPrefs();
+		Fases.SetEstatMenuOnStart(0);
+		Reports.Clear();
 		Engine.LoadScene(scene);
+	}
+
+	// Typed commands, as on the example's standard input.
+	public static void Do(params string[] commands)
+	{
+		foreach (string c in commands) Program.Exec(c);
 	}
 
 	public static string Screen()

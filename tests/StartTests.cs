@@ -1,4 +1,3 @@
-using UnityEngine;
 using Xunit;
 
 public class StartTests
@@ -7,10 +6,10 @@ public class StartTests
 	public void SplashAddsDotsThenLoadsMenu()
 	{
 		Play.Start("inici");
-		Engine.Run(0.2f);
+		Play.Do("wait 0.2");
 		Assert.Contains("\"loading\"", Play.Screen());
 		Assert.DoesNotContain("load: menu", Play.Reports);
-		Engine.Run(0.1f);
+		Play.Do("wait 0.1");
 		Assert.Contains("load: menu", Play.Reports);
 	}
 }

@@ -211,7 +211,8 @@ public class iTween : MonoBehaviour
 		} else {
 			elapsed += dt;
 		}
-		float p = time > 0f ? Math.Min(elapsed / time, 1f) : 1f;
+		// A little slack so float time ends a tween on the frame it is due.
+		float p = elapsed >= time - 0.0001f ? 1f : elapsed / time;
 		Apply(p >= 1f ? 1f : Ease(ease, p), p >= 1f);
 		if (p >= 1f) {
 			Kill();
@@ -301,7 +302,9 @@ public class iTween : MonoBehaviour
 
 	private void AddMaterials(Transform tr, bool children)
 	{
-		if (tr.renderer != null) materials.AddRange(tr.renderer.materials);
+		if (tr.renderer != null) {
+			foreach (Material m in tr.renderer.materials) if (m != null) materials.Add(m);
+		}
 		if (!children) return;
 		for (int i = 0; i < tr.childCount; i++) AddMaterials(tr.GetChild(i), true);
 	}

@@ -87,12 +87,6 @@ namespace UnityEngine
 
 		public Vector3 localScale { get { return ls; } set { ls = value; } }
 
-		public Vector3 localEulerAngles
-		{
-			get { return lr.eulerAngles; }
-			set { lr = Quaternion.Euler(value); }
-		}
-
 		static Quaternion Norm(Quaternion q)
 		{
 			double n = Math.Sqrt((double)q.x * q.x + (double)q.y * q.y + (double)q.z * q.z + (double)q.w * q.w);
@@ -164,15 +158,9 @@ namespace UnityEngine
 
 		// ---- moving ----
 
-		public void Translate(Vector3 t) { Translate(t, Space.Self); }
-
-		public void Translate(Vector3 t, Space relativeTo)
-		{
-			position += relativeTo == Space.World ? t : TransformDirection(t);
-		}
-
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
+		// Moves along the object's own axes.
+		public void Translate(Vector3 t) { position += TransformDirection(t); }
+		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
 		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 
@@ -184,17 +172,8 @@ namespace UnityEngine
 			else rotation = e * rotation;
 		}
 
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
-
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			if (relativeTo == Space.Self) localRotation = lr * q;
-			else rotation = q * rotation;
-		}
+		// angle degrees about an axis of the object's own.
+		public void Rotate(Vector3 axis, float angle) { localRotation = lr * Quaternion.AngleAxis(angle, axis); }
 
 		// Turns position and rotation by angle degrees about the world axis through point.
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
@@ -213,8 +192,5 @@ namespace UnityEngine
 			if (d.sqrMagnitude < 1e-12f) return;
 			rotation = Quaternion.LookRotation(d, worldUp);
 		}
-
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
 	}
 }
