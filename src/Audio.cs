@@ -193,8 +193,8 @@ public class Audio {
 				flagAudio=Shared.FALSE;
 				// Switching effects off also silences both marble sources at once, since their
 				// loop would otherwise keep playing.
-				audioCanica.Stop();
-				audioCanica2.Stop();
+				// Outside a level there is no marble to silence.
+				if(audioCanica!=null){ audioCanica.Stop(); audioCanica2.Stop(); }
 			}else{
 				flagAudio=Shared.TRUE;
 			}

@@ -1092,7 +1092,7 @@ private int i;
 					if( numCanicasSummary == 0 ){
 						sHelp2 = "CANICA";
 					}
-					if( numCanicasSummary == numCanicas ){
+					if( numCanicasSummary == numCanicas - 1 ){
 						sHelp = "You win " + numCanicas + " " + sHelp2;
 					}else{
 						// numCanicasSummary is a zero-based index, so +1 shows the count being

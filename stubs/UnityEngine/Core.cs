@@ -261,14 +261,7 @@ namespace UnityEngine {
 		}
 
 		public static void LoadScene (string name) {
-			foreach (GameObject go in live.ToArray()) Kill(go);
-			live.Clear();
-			scripts.Clear();
-			pendingAwake.Clear();
-			destroyQueue.Clear();
-			invokes.Clear();
-			hover = null;
-			pendingLoad = null;
+			ClearScene();
 			if (!levelIndex.ContainsKey(name)) levelIndex[name] = levelIndex.Count;
 			Application.loadedLevelName = name;
 			Application.loadedLevel = levelIndex[name];
@@ -333,19 +326,12 @@ namespace UnityEngine {
 		public static void Quit () { PlayerPrefs.Save(); }
 
 		public static void Reset () {
-			foreach (GameObject go in live.ToArray()) Kill(go);
-			live.Clear();
-			scripts.Clear();
-			pendingAwake.Clear();
-			destroyQueue.Clear();
-			invokes.Clear();
+			ClearScene();
 			scenes.Clear();
 			assets.Clear();
 			levelIndex.Clear();
 			fallbackScene = null;
 			assetFallback = null;
-			hover = null;
-			pendingLoad = null;
 			building = true;
 			Time.Reset();
 			Random.Reset();
@@ -355,6 +341,17 @@ namespace UnityEngine {
 			Physics.Reset();
 			Application.loadedLevelName = null;
 			Application.loadedLevel = 0;
+		}
+
+		private static void ClearScene () {
+			foreach (GameObject go in live.ToArray()) Kill(go);
+			live.Clear();
+			scripts.Clear();
+			pendingAwake.Clear();
+			destroyQueue.Clear();
+			invokes.Clear();
+			hover = null;
+			pendingLoad = null;
 		}
 
 		private static void RunStarts () {

@@ -265,10 +265,7 @@ namespace UnityEngine
 	public enum ParticleRenderMode
 	{
 		Billboard = 0,
-		SortedBillboard = 2,
-		Stretch = 3,
-		HorizontalBillboard = 4,
-		VerticalBillboard = 5
+		HorizontalBillboard = 4
 	}
 
 	public class ParticleRenderer : Renderer
