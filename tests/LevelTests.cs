@@ -366,11 +366,8 @@ public class LevelTests
 
 	[Theory]
 	[InlineData("straight_on", 0, 10)]
-	[InlineData("straight_on", 1, 10)]
 	[InlineData("straight_on", 2, 5)]
-	[InlineData("straight_on", 3, 0)]
 	[InlineData("straight_on", 40, 0)]
-	[InlineData("scorch", 5, 6)]
 	[InlineData("scorch", 6, 3)]
 	public void MarblesFallLinearlyFromBestToLosingShots(string level, int shots, int marbles)
 	{

@@ -92,8 +92,6 @@ namespace UnityEngine {
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject () : this("New Game Object") {}
-
 		public GameObject (string name) {
 			this.name = name;
 			Engine.live.Add(this);
@@ -278,11 +276,6 @@ namespace UnityEngine {
 			foreach (MonoBehaviour b in scripts.ToArray()) if (!b.destroyed) Call(b, "OnLevelWasLoaded", Application.loadedLevel);
 		}
 
-		internal static int LevelIndex (string name) {
-			int i;
-			return levelIndex.TryGetValue(name, out i) ? i : -1;
-		}
-
 		internal static string LevelName (int index) {
 			foreach (KeyValuePair<string, int> kv in levelIndex) if (kv.Value == index) return kv.Key;
 			return null;
@@ -319,7 +312,6 @@ namespace UnityEngine {
 
 			DestroyQueued();
 			Input.EndFrame();
-			Time.frameCount++;
 			if (pendingLoad != null) LoadScene(pendingLoad);
 		}
 
@@ -537,14 +529,12 @@ namespace UnityEngine {
 		public static float maximumDeltaTime = 0.3333333f;
 		public static float timeScale = 1f;
 		public static float realtimeSinceStartup { get; internal set; }
-		public static int frameCount { get; internal set; }
 
 		internal static void Reset () {
 			time = fixedTime = realtimeSinceStartup = frameDeltaTime = 0f;
 			fixedStep = 0.02f;
 			maximumDeltaTime = 0.3333333f;
 			timeScale = 1f;
-			frameCount = 0;
 		}
 	}
 
@@ -561,7 +551,6 @@ namespace UnityEngine {
 
 		public static float Range (float min, float max) { return min + (float)rnd.NextDouble() * (max - min); }
 		public static int Range (int min, int max) { return max <= min ? min : rnd.Next(min, max); }
-		public static float value { get { return (float)rnd.NextDouble(); } }
 	}
 
 	public static class PlayerPrefs {
@@ -580,7 +569,6 @@ namespace UnityEngine {
 			object v;
 			return valors.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
 		}
-		public static string GetString (string key) { return GetString(key, ""); }
 		public static string GetString (string key, string defaultValue) {
 			object v;
 			return valors.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
@@ -588,7 +576,6 @@ namespace UnityEngine {
 		public static void SetInt (string key, int value) { valors[key] = value; }
 		public static void SetFloat (string key, float value) { valors[key] = value; }
 		public static void SetString (string key, string value) { valors[key] = value; }
-		public static bool HasKey (string key) { return valors.ContainsKey(key); }
 		public static void DeleteAll () { valors.Clear(); }
 
 		// Fitxer: una línia per clau, "tipus\tclau\tvalor"
