@@ -242,6 +242,7 @@ public class MenuTests
 			Assert.Null(GameObject.Find("pfBotoGetFull"));
 			Assert.Equal(hidden, PlayerPrefs.GetInt("flagHideRate", 0));
 			Assert.Equal(answerY == 240, Play.Reports.Contains(urlFull));
+			Application.LoadLevel("menu");
 			Assert.Equal(1 - hidden, RateLoads(4, 472));
 		} finally {
 			Shared.version = 0;

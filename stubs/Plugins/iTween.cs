@@ -14,7 +14,7 @@ public class iTween : MonoBehaviour
 		easeOutQuint, easeInBack, easeOutBack, easeOutBounce, easeOutElastic
 	}
 
-	public enum NamedValueColor { _Color, _TintColor }
+	public enum NamedValueColor { _TintColor }
 
 	private enum Kind { Value, Move, Rotate, Scale, Color, Shake, CameraFade }
 

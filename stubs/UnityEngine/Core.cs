@@ -167,22 +167,18 @@ namespace UnityEngine {
 		public GameObject gameObject { get { return go; } internal set { go = value; } }
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
+		public string tag { get { return go.tag; } }
 
 		public Renderer renderer { get { return go.renderer; } }
 		public Rigidbody rigidbody { get { return go.rigidbody; } }
 		public Collider collider { get { return go.collider; } }
 		public Camera camera { get { return go.camera; } }
 		public ParticleEmitter particleEmitter { get { return go.particleEmitter; } }
-		public Animation animation { get { return go.animation; } }
 		public AudioSource audio { get { return go.audio; } }
 
 		public Component GetComponent (Type type) { return go.GetComponent(type); }
 		public T GetComponent<T> () where T : Component { return go.GetComponent<T>(); }
 		public Component GetComponent (string type) { return go.GetComponent(type); }
-
-		public void SendMessage (string methodName) { go.SendMessage(methodName); }
-		public void SendMessage (string methodName, object value) { go.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component {
@@ -232,7 +228,6 @@ namespace UnityEngine {
 		public static void AddScene (string name, Action build) { scenes[name] = build; }
 		public static void SetFallbackScene (Action<string> build) { fallbackScene = build; }
 		public static void SetAssetFallback (Func<string, Object> make) { assetFallback = make; }
-		public static void SetScreen (int w, int h) { Screen.width = w; Screen.height = h; }
 
 		public static void AddAsset (string path, Object asset) {
 			assets[path] = asset;
@@ -539,8 +534,8 @@ namespace UnityEngine {
 	}
 
 	public static class Screen {
-		public static int width { get; internal set; } = 1024;
-		public static int height { get; internal set; } = 768;
+		public static int width { get; } = 1024;
+		public static int height { get; } = 768;
 	}
 
 	// Llavor fixa: cada arrencada repeteix la mateixa seqüència

@@ -377,7 +377,7 @@ namespace UnityEngine
 		public float m00, m01, m02, m03;
 		public float m10, m11, m12, m13;
 		public float m20, m21, m22, m23;
-		public float m30, m31, m32, m33;
+		public float m33;
 
 		public static Matrix4x4 identity
 		{
@@ -456,11 +456,5 @@ namespace UnityEngine
 
 	public struct Bounds
 	{
-		public Vector3 center;
-		public Vector3 extents;
-
-		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-
-		public Vector3 size { get { return extents * 2f; } }
 	}
 }

@@ -6,14 +6,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 
-	public enum ForceMode { Force, Impulse, VelocityChange, Acceleration }
+	public enum ForceMode { Force, Impulse }
 
 	public enum RigidbodyInterpolation { None, Interpolate }
 
 	public enum CollisionDetectionMode { Discrete, ContinuousDynamic }
 
 	public class PhysicMaterial : Object {
-		public PhysicMaterial () {}
 		public PhysicMaterial (string name) { this.name = name; }
 	}
 
@@ -60,7 +59,6 @@ namespace UnityEngine {
 		}
 
 		public Vector3 position {
-			get { return transform.position; }
 			set { transform.position = value; }
 		}
 
@@ -82,9 +80,7 @@ namespace UnityEngine {
 			if (isKinematic) return;
 			switch (mode) {
 			case ForceMode.Force: force += f; break;
-			case ForceMode.Acceleration: force += f * mass; break;
 			case ForceMode.Impulse: vel += f * (1f / mass); break;
-			case ForceMode.VelocityChange: vel += f; break;
 			}
 			WakeUp();
 		}
@@ -102,7 +98,6 @@ namespace UnityEngine {
 
 		public PhysicMaterial material {
 			get { if (mat == null) mat = new PhysicMaterial("Default"); return mat; }
-			set { mat = value; }
 		}
 
 		// The Rigidbody on this object or the nearest one up the parents.

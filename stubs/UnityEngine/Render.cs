@@ -94,7 +94,6 @@ namespace UnityEngine
 
 		public Material[] sharedMaterials
 		{
-			get { return (Material[])shared.Clone(); }
 			set { shared = value == null ? new Material[0] : (Material[])value.Clone(); }
 		}
 
@@ -193,7 +192,6 @@ namespace UnityEngine
 				}
 				return current;
 			}
-			set { current = value; }
 		}
 	}
 
@@ -205,9 +203,7 @@ namespace UnityEngine
 	public enum LightType
 	{
 		Spot = 0,
-		Directional = 1,
-		Point = 2,
-		Area = 3
+		Point = 2
 	}
 
 	public class Light : Behaviour
