@@ -316,8 +316,8 @@ public class LevelTests
 		Assert.Equal(2, Count("load: menu"));
 	}
 
-	[Fact]
-	public void StatsAreCountedAndWrittenAtTheGamesEnd()
+	// The first level, its game saved to a file as the example's --prefs does.
+	static void InLevelSavedTo(Action<string> play)
 	{
 		string file = Path.GetTempFileName();
 		try {
@@ -325,6 +325,16 @@ public class LevelTests
 			PlayerPrefs.Load(file);
 			OpenGrid();
 			Play.Do("click 244 212", "wait 3", "click 100 100", "wait 1");
+			play(file);
+		} finally {
+			File.Delete(file);
+		}
+	}
+
+	[Fact]
+	public void StatsAreCountedAndWrittenAtTheGamesEnd()
+	{
+		InLevelSavedTo(file => {
 			Play.Do("drag 512 437 459 399 0.3", "wait 5", Hole, "wait 16", "click 512 474", "wait 1");
 			Assert.Equal(2, Count("load: menu"));
 			string saved = File.ReadAllText(file);
@@ -332,20 +342,13 @@ public class LevelTests
 				Assert.Contains("\t" + line + "\n", saved);
 			}
 			Assert.InRange(PlayerPrefs.GetFloat("Distance"), 10f, 20f);
-		} finally {
-			File.Delete(file);
-		}
+		});
 	}
 
 	[Fact]
 	public void ProgressSurvivesARestart()
 	{
-		string file = Path.GetTempFileName();
-		try {
-			Play.Start("menu");
-			PlayerPrefs.Load(file);
-			OpenGrid();
-			Play.Do("click 244 212", "wait 3", "click 100 100", "wait 1");
+		InLevelSavedTo(file => {
 			TakeSecondChance();
 			Play.Do("click 100 100", "wait 1", "click 959 160", "wait 2", Hole, "wait 16", "click 512 474", "wait 1");
 			// Quit writes the file; a new run reads it back, and the stats panel shows it.
@@ -357,9 +360,7 @@ public class LevelTests
 			Play.Do("wait 1", "click 512 488", "wait 1.5", "click pfBotoOptions", "wait 1", "click 512 264", "wait 1");
 			Assert.Contains("\"Shots: 3\"", Play.Screen());
 			Assert.Contains("\"In Hole: 1\"", Play.Screen());
-		} finally {
-			File.Delete(file);
-		}
+		});
 	}
 
 	// ---- rules ----
