@@ -18,8 +18,6 @@ public class iTween : MonoBehaviour
 
 	private enum Kind { Value, Move, Rotate, Scale, Color, Shake, CameraFade }
 
-	// Tweens started and not ended, for Stop and for replacing a tween of the same kind.
-	private static List<iTween> running = new List<iTween>();
 	private static CameraFadeLayer cameraFade;
 
 	private Kind kind;
@@ -84,9 +82,8 @@ public class iTween : MonoBehaviour
 	// Ends every tween of that object, without callbacks.
 	public static void Stop(GameObject target)
 	{
-		Prune();
-		foreach (iTween t in running.ToArray()) {
-			if (t.gameObject == target) t.Kill();
+		foreach (iTween t in (iTween[])FindObjectsOfType(typeof(iTween))) {
+			if (t.gameObject == target && !t.finished) t.Kill();
 		}
 	}
 
@@ -155,9 +152,8 @@ public class iTween : MonoBehaviour
 	{
 		Hashtable a = new Hashtable(args, StringComparer.OrdinalIgnoreCase);
 		// A new tween of the same kind replaces the running one on that object.
-		Prune();
-		foreach (iTween old in running.ToArray()) {
-			if (old.kind == kind && old.gameObject == target) old.Kill();
+		foreach (iTween old in (iTween[])FindObjectsOfType(typeof(iTween))) {
+			if (old.kind == kind && old.gameObject == target && !old.finished) old.Kill();
 		}
 		iTween t = target.AddComponent<iTween>();
 		t.kind = kind;
@@ -169,13 +165,7 @@ public class iTween : MonoBehaviour
 		else if (a["easetype"] is string) t.ease = (EaseType)Enum.Parse(typeof(EaseType), (string)a["easetype"], true);
 		t.realTime = a.ContainsKey("ignoretimescale") && Convert.ToBoolean(a["ignoretimescale"]);
 		t.clock = t.Now();
-		running.Add(t);
 		return t;
-	}
-
-	private static void Prune()
-	{
-		running.RemoveAll(t => t == null);
 	}
 
 	private static float Num(object o)
@@ -192,7 +182,6 @@ public class iTween : MonoBehaviour
 	{
 		finished = true;
 		enabled = false;
-		running.Remove(this);
 		Destroy(this);
 	}
 

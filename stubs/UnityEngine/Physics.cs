@@ -49,7 +49,7 @@ namespace UnityEngine {
 		public bool freezeRotation;
 
 		internal Vector3 vel;
-		internal Vector3 force;		// Force and Acceleration, applied at the next step
+		internal Vector3 force;		// ForceMode.Force, applied at the next step
 		internal bool asleep;
 		internal int still;			// steps in a row slow and touching
 
