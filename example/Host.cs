@@ -86,7 +86,8 @@ public static class Host
 		GameObject esc = Obj("escenari", null, Vector3.zero);
 		GameObject terra = Shape("terra", esc.transform, new Vector3(0, -0.5f, 3.75f), "mtTerra");
 		terra.layer = 9;
-		Box(terra, Vector3.zero, new Vector3(18, 1, 20.5f), false);
+		// A grass ground: Green and Desert levels roll on it with the grass sound.
+		Box(terra, Vector3.zero, new Vector3(18, 1, 20.5f), false).material = new PhysicMaterial("gespa");
 		GameObject valla = Shape("valla", esc.transform, new Vector3(-6.5f, 2, 4), "mtValla");
 		Box(valla, Vector3.zero, new Vector3(0.5f, 4, 11), false);
 
@@ -275,6 +276,8 @@ public static class Host
 	static UnityEngine.Object Placeholder(string path)
 	{
 		string last = path.Substring(path.LastIndexOf('/') + 1);
+		// A path that ends in a folder names no resource.
+		if (last == "") return null;
 		if (path.StartsWith("Textures/")) return Tex(last);
 		if (path.StartsWith("Audios/")) {
 			AudioClip clip = new AudioClip();

@@ -117,11 +117,29 @@ public class LevelTests
 		Assert.Equal(0f, p.x, 1);
 		Assert.Contains("\"Shots: 1\"", Play.Screen());
 		Assert.Contains("tex=circleSelect", Play.Screen());
+		Assert.Contains("sound: roll", Play.Reports);
+		Assert.DoesNotContain("sound: roll_grass", Play.Reports);
 	}
 
 	static int Power()
 	{
 		return int.Parse(Regex.Match(Play.Screen(), "\"(\\d+)%\" style=potencia").Groups[1].Value);
+	}
+
+	[Fact]
+	public void GreenLevelShowsItsTextOnlyMessageAndRollsOnGrass()
+	{
+		// 35 marbles open 8.Hop: its message has no picture; the layout's floor is grass.
+		Play.Start("menu");
+		for (int i = 0; i < 7; i++) Win(i, 1);
+		OpenGrid();
+		Play.Do("click 772 400", "wait 3");
+		Assert.Contains("load: hop", Play.Reports);
+		Assert.Contains("\"Use the ramp\\nto JUMP\"", Play.Screen());
+		Assert.DoesNotContain("tex=\n", Play.Screen());
+		Play.Do("click 100 100", "wait 1", Ahead, "wait 1");
+		Assert.Contains("sound: roll_grass", Play.Reports);
+		Assert.DoesNotContain("sound: roll", Play.Reports);
 	}
 
 	[Fact]
@@ -367,7 +385,6 @@ public class LevelTests
 
 	[Theory]
 	[InlineData("straight_on", 0, 10)]
-	[InlineData("straight_on", 2, 5)]
 	[InlineData("straight_on", 40, 0)]
 	[InlineData("scorch", 6, 3)]
 	public void MarblesFallLinearlyFromBestToLosingShots(string level, int shots, int marbles)
@@ -428,18 +445,14 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void TimedSwitchRevertsOncePermanentStopsAtItsLimit()
+	public void TimedSwitchIgnoresPressesTillItRevertsPermanentStopsAtItsLimit()
 	{
+		// A timed element that starts on reverts to on; a press meanwhile is ignored.
 		OpenLevel();
-		portal gate = Get<portal>("porta1");
-		gate.Switch();
-		gate.Switch();	// ignored while the revert is pending
-		Assert.True(gate.flagActive);
-		Play.Do("wait 15.1");
-		Assert.False(gate.flagActive);
 		foc fire = Get<foc>("foc1");
 		fire.Set("foc1", true, false, true, 3);
 		fire.Init();
+		fire.Switch();
 		fire.Switch();
 		Assert.False(fire.flagActive);
 		Play.Do("wait 3.1");

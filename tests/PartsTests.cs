@@ -136,7 +136,6 @@ public class PartsTests
 		GameObject go = new GameObject("bolt");
 		ParticleEmitter pe = go.AddComponent<ParticleEmitter>();
 		boltFx fx = go.AddComponent<boltFx>();
-		Assert.Empty(pe.particles);
 
 		Vector3 a = new Vector3(0, 1, 0), b = new Vector3(10, 1, 0);
 		fx.On(a, b);

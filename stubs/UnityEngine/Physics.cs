@@ -98,6 +98,7 @@ namespace UnityEngine {
 
 		public PhysicMaterial material {
 			get { if (mat == null) mat = new PhysicMaterial("Default"); return mat; }
+			set { mat = value; }
 		}
 
 		// The Rigidbody on this object or the nearest one up the parents.
