@@ -63,6 +63,7 @@ public class Audio {
 	private static bool flagLoops=false;
 	private static float timeLoopAnt;
 	private static float loopsVolume=1.0f;
+	private static float timePitchAnt;
 
 	/// <summary>
 	/// Each call adds a new AudioSource to the given object and makes it the target of music and
@@ -241,6 +242,8 @@ public class Audio {
 				loopsVolume=0.1f;
 				break;
 		}
+		// Only a set with several clips chains in Update, so the old set's chaining stops here.
+		flagLoops=false;
 		if(flagActiu && flagMusic==Shared.TRUE){
 			audio.clip=arLoopsAct[0];
 			audio.volume=loopsVolume;
@@ -257,6 +260,7 @@ public class Audio {
 	}
 
 	public static void Update(){
+		if(audio.pitch!=1.0f && Time.realtimeSinceStartup>=timePitchAnt)audio.pitch=1.0f;
 		if(
 			flagLoops && 
 			flagActiu && 
@@ -292,9 +296,9 @@ public class Audio {
 			audio.PlayOneShot(_audioClip, _volume);
 	}
 	public static void PlayOneShot(AudioClip _audioClip, float _volume, float _pitch){
-		// The pitch is set even when effects are off and stays on the shared source for later
-		// sounds and music, as nothing here resets it.
+		// The pitch holds on the shared source until the clip ends; then Update sets it back to 1.
 		audio.pitch=_pitch;
+		timePitchAnt=Time.realtimeSinceStartup+_audioClip.length/_pitch;
 		PlayOneShot(_audioClip, _volume);
 	}
 	public static void PlayOneShotScene(AudioSource _audio,AudioClip _audioClip){

@@ -699,9 +699,8 @@ public class CanicaScript : MonoBehaviour {
 		Hashtable ht2 = (Hashtable) value;
 		switch ((string) ht2["tipusMort"]) {
 		case "mort_aturat":
-			// Needs at least two entries: after the removal the last entry is read as the return
-			// point.
-			arPosShot.RemoveAt(arPosShot.Count-1);
+			// The first resting spot stays, as in StepBack: the last entry left is the return point.
+			if (arPosShot.Count > 1) arPosShot.RemoveAt(arPosShot.Count-1);
 			break;
 		default:
 			break;

@@ -346,8 +346,7 @@ public class Factory : MonoBehaviour
         sHelp = Shared.GetString("insideId", string.Empty);
         if (sHelp == string.Empty)
         {
-            // Start falls back to "streak" here, but GetInside falls back to "nothing". The two
-            // defaults differ when nothing is saved.
+            // The same default as GetInside and ResetPlayerPrefs.
             inside = arInsides["streak"];
         }
         else
@@ -437,6 +436,7 @@ public class Factory : MonoBehaviour
         arShapes["sphere"].Buy();
         shape = arShapes["sphere"];
         AssignShape();
+        AssignSkin();
 
         foreach (Skin _sk in arInsides.Values)
         {
@@ -1083,7 +1083,7 @@ public class Factory : MonoBehaviour
             sHelp = Shared.GetString("insideId", string.Empty);
             if (sHelp == string.Empty)
             {
-                inside = arInsides["nothing"];
+                inside = arInsides["streak"];
             }
             else
             {

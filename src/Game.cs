@@ -890,8 +890,8 @@ private int i;
 		}
 		else{
 			if( FlagAngle ){
-				fletxaAngleCua.renderer.enabled = false;
-				fletxaAnglePunta.renderer.enabled = false;
+				fletxaAngleCua.renderer.enabled = true;
+				fletxaAnglePunta.renderer.enabled = true;
 			}
 		}
 	}

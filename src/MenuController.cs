@@ -528,7 +528,7 @@ public class MenuController : MonoBehaviour
             case C_FINISHED:
                 #region "FINISHED"
                 GUI.BeginGroup(new Rect(Shared.screenWhalf - Shared.boxWCredits * 0.5f, vTweeen.y, Shared.boxWCredits, Shared.boxHFinished));
-                GUI.Box(new Rect(0, 0, Shared.boxWCredits, Shared.boxHCredits), "");
+                GUI.Box(new Rect(0, 0, Shared.boxWCredits, Shared.boxHFinished), "");
                 rHelp = new Rect(Shared.boxMargin, Shared.boxMargin, Shared.boxWCredits - Shared.boxMargin * 2, Shared.botDifH);
                 GUI.Label(rHelp, "Congratulations!", "creditsMain");
                 rHelp.y += Shared.boxInlineBig;

@@ -144,10 +144,11 @@ public class MouseTouch  {
 		return flagTwoFingers;
 	}
 	public static float GetTwoFingersDelta() {
-		// Returns the change since the last call; the stored distance carries over between calls
-		// and pinches, and it updates only while two touches are down.
+		// Returns the change since the last call while two touches are down; a pinch that begins
+		// starts from its own distance.
 		if (Input.touchCount == 2) {
 			distTwoFingers = Vector2.Distance(Shared.RuleOfThree2(Input.GetTouch(0).position),Shared.RuleOfThree2(Input.GetTouch(1).position));
+			if (Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began) distTwoFingersAnt = distTwoFingers;
 			fHelp = distTwoFingers - distTwoFingersAnt;
 			distTwoFingersAnt = distTwoFingers;
 			return fHelp;
@@ -159,9 +160,9 @@ public class MouseTouch  {
 		fHelp = GetTwoFingersDelta();
 		if (fHelp != 0) {
 			screenLong = Mathf.Max(Screen.width,Screen.height);
-			// The longer screen side divided by the change, e.g. 1920 / 10 = 192; a change of 0
+			// The change as a part of the longer screen side, e.g. 192 / 1920 = 0.1; a change of 0
 			// returns 0.
-			porc = screenLong / fHelp;
+			porc = fHelp / screenLong;
 			return porc;
 		}
 		return fHelp;

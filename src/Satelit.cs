@@ -32,8 +32,8 @@ public class Satelit : MonoBehaviour {
 	}
 	
 	void Update() {
-		transform.Rotate (vAxis * vel  * Time.deltaTime, Space.Self);
-		if (flagFix) {
+		transform.Rotate (vAxis * vel  * Time.deltaTime, Space.World);
+		if (flagFix && satelit != null) {
 			// Resetting the child's world rotation each frame keeps its facing fixed while the
 			// parent spins it around.
 			satelit.transform.rotation = qIdent;

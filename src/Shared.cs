@@ -52,7 +52,7 @@ public class Shared {
 	public const float boxHResetConfirm	= boxMargin * 2f + boxLine * 2f + botDifH + botH + boxMargin;
 	public const float boxHResetOk		= boxMargin + botDifH * 2f + boxMargin;
 	public const float boxHCredits		= boxMargin + boxInlineBig * 3f + boxInlineSmall * 4f + botH + boxMargin;
-	public const float boxHFinished		= boxHCredits;	// MenuController hi dibuixa la caixa amb boxHCredits
+	public const float boxHFinished		= boxMargin + boxInlineBig * 3f + botH + boxMargin;
 	public const float boxHCompleted	= boxMargin + boxInlineBig * 4f + botH + boxMargin;
 	public const float boxHStats		= boxMargin + boxInlineBig * 2f + boxInlineSmall * 15f + botH + boxMargin;
 	public const float boxHFree			= boxMargin + botDifH + boxInlineBig * 4f + boxInlineSmall + boxInlineMedium + botH + boxMargin;

@@ -175,8 +175,9 @@ public class bolt : intermitent {
 		flagZaps = true; 
 		posZaps = pos;
 
-		// A zap lasts 0.5 s. Calling again during one changes its point and schedules another
-		// ZapsEnd.
+		// A zap lasts 0.5 s. Calling again during one changes its point and restarts its half
+		// second.
+		CancelInvoke ("ZapsEnd");
 		Invoke ("ZapsEnd", 0.5f);
 	}
 	private void ZapsEnd () {

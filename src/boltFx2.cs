@@ -63,8 +63,9 @@ public class boltFx2 : MonoBehaviour {	// per fer els llamps. Interessant no sol
 
 	public void On (Vector3 _posIni, Vector3 _posFi, bool _flagMove) {
 		posIni = _posIni;
+		// A new end point, as when a zap turns the beam, needs new bounds too.
+		flagMove = _flagMove || posFi != _posFi;
 		posFi = _posFi; 
-		flagMove = _flagMove;
 
 		// Built only once; later calls with another distance reuse the same vertex count and
 		// spacing.
@@ -163,8 +164,8 @@ public class boltFx2 : MonoBehaviour {	// per fer els llamps. Interessant no sol
 
 			mesh_filter.mesh.vertices = vertices;
 		}
-		// Bounds are recomputed only when an end can move; otherwise the bounds from the first
-		// build are kept for culling.
+		// Bounds are recomputed only when an end can move or the end point changed; otherwise the
+		// bounds from the last change are kept for culling.
 		if (flagMove) mesh_filter.mesh.RecalculateBounds();
 	}
 }

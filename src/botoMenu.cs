@@ -153,7 +153,7 @@ public class botoMenu : MonoBehaviour {
 	
 	// UPDATE
 	void Update () {
-		if (menuController.FlagActiu3D) {
+		if (menuController.FlagActiu3D && flagActiu) {
 			switch(estat)
 			{
 			case "normal":

@@ -49,7 +49,7 @@ public class impuls : MonoBehaviour
 		wind.animation["animImpulsWind"].enabled = true;
 		wind.animation["animImpulsWind"].weight = 1f;
 		wind.animation.Sample();
-		wind.animation.Play();
+		wind.animation["animImpulsWind"].enabled = false;
 
 
 		// Spawns a ring at most once per interval that shrinks as porc grows: porc 0 gives 0.6 s

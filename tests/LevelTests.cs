@@ -152,7 +152,10 @@ public class LevelTests
 		Play.Do("click 900 414", "wait 1", "click 772 596", "wait 3", "click 100 100", "wait 1");
 		Assert.Contains("load: throw_up", Play.Reports);
 		Assert.Contains("style=botoAngleDiagonal", Play.Screen());
-		Play.Do(Hole);
+		// Aiming far enough shows the angled arrow beside the flat one and the preview.
+		Play.Do("press 512 437", "move 512 513 0.3");
+		Assert.Equal(3, Array.FindAll((Transform[])UnityEngine.Object.FindObjectsOfType(typeof(Transform)), t => t.name == "fletxaCua" && t.renderer.enabled).Length);
+		Play.Do("release");
 		Assert.True(Most(1, () => Pos("pfCanicaPlayer").y) > 0.25f);
 		Play.Do("wait 5", "click 918 160", "wait 0.5");
 		Assert.Contains("style=botoAngle\n", Play.Screen());
@@ -194,6 +197,21 @@ public class LevelTests
 		Assert.Equal(1, PlayerPrefs.GetInt("Die"));
 		Assert.Contains("tex=circleSelect", Play.Screen());
 		Play.Do("key b", "wait 2");
+		Assert.True(Pos("pfCanicaPlayer").magnitude < 0.3f);
+	}
+
+	// The ray, moved across the start while off, comes on over the marble resting on its first spot.
+	[Fact]
+	public void DeathAtRestOnTheFirstSpotReturnsThere()
+	{
+		OpenLevel();
+		Play.Do("wait 5.5");
+		GameObject.Find("bolt1").transform.position = new Vector3(-1.5f, 0, 0);
+		GameObject.Find("bolt2").transform.position = new Vector3(1.5f, 0, 0);
+		Play.Do("wait 3");
+		Assert.Equal(1, PlayerPrefs.GetInt("DieBolt"));
+		Assert.DoesNotContain(Play.Reports, r => r.StartsWith("error:"));
+		Assert.True(GameObject.Find("canicaEsfera").transform.localScale.x > 0.9f);
 		Assert.True(Pos("pfCanicaPlayer").magnitude < 0.3f);
 	}
 
@@ -310,6 +328,10 @@ public class LevelTests
 		Assert.Contains("tex=black alpha=0.30", s);
 		Assert.Contains("tip=\"botoReload\"", s);
 		Assert.Contains("tip=\"botoNext\"", s);
+		// Past the street clip's end (30 s from the level's start) the menu music is not restarted.
+		Play.Reports.Clear();
+		Play.Do("wait 12");
+		Assert.DoesNotContain("sound: menu", Play.Reports);
 		Play.Do("click 667 474", "wait 1");
 		Assert.Equal(1, PlayerPrefs.GetInt("fase_straight_on_shots"));
 		Assert.Contains("load: wake_up", Play.Reports);

@@ -48,6 +48,16 @@ public class PartsTests
 		Assert.Equal(0, Vector3.Angle(Vector3.forward, moon.forward), 2);
 		Assert.Equal(0, Vector3.Angle(Vector3.up, moon.up), 2);
 
+		// A tilted one without the child spins round its own up.
+		GameObject tilted = new GameObject("tilted");
+		tilted.transform.rotation = Quaternion.Euler(30, 0, 0);
+		tilted.AddComponent<Satelit>();
+		Vector3 up = tilted.transform.up, forward = tilted.transform.forward;
+		Play.Do("wait 1");
+		Assert.True(Vector3.Angle(up, tilted.transform.up) < 0.5f);
+		Assert.True(Vector3.Angle(forward, tilted.transform.forward) > 10);
+		Assert.DoesNotContain(Play.Reports, r => r.StartsWith("error:"));
+
 		Transform a1 = GameObject.Find("arbre1").transform, a2 = GameObject.Find("arbre2").transform;
 		Vector3 t0 = a1.forward;
 		Play.Do("hold h 1", "wait 1");

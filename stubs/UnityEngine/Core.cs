@@ -193,6 +193,10 @@ namespace UnityEngine {
 			Engine.invokes.Add(new Engine.Crida { target = this, method = methodName, time = Time.time + time });
 		}
 
+		public void CancelInvoke (string methodName) {
+			Engine.invokes.RemoveAll(c => c.target == this && c.method == methodName);
+		}
+
 		public static void print (object message) { Debug.Log(message); }
 	}
 
