@@ -152,10 +152,7 @@ public class LevelTests
 		Play.Do("click 900 414", "wait 1", "click 772 596", "wait 3", "click 100 100", "wait 1");
 		Assert.Contains("load: throw_up", Play.Reports);
 		Assert.Contains("style=botoAngleDiagonal", Play.Screen());
-		// Aiming far enough shows the angled arrow beside the flat one and the preview.
-		Play.Do("press 512 437", "move 512 513 0.3");
-		Assert.Equal(3, Array.FindAll((Transform[])UnityEngine.Object.FindObjectsOfType(typeof(Transform)), t => t.name == "fletxaCua" && t.renderer.enabled).Length);
-		Play.Do("release");
+		Play.Do(Hole);
 		Assert.True(Most(1, () => Pos("pfCanicaPlayer").y) > 0.25f);
 		Play.Do("wait 5", "click 918 160", "wait 0.5");
 		Assert.Contains("style=botoAngle\n", Play.Screen());

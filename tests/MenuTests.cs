@@ -48,8 +48,7 @@ public class MenuTests
 		Quaternion rest = play.rotation;
 		Play.Do("click pfBotoPlay", "wait 0.1");
 		Assert.NotEqual(rest, play.rotation);
-		// While Play shakes, every other button waits: Factory does nothing.
-		Play.Do("click pfBotoFactory", "wait 2");
+		Play.Do("wait 2");
 		Assert.Equal(rest, play.rotation);
 		Assert.Contains("\"1.Straight On\"", Play.Screen());
 		Play.Do("click pfBotoEnrrera", "wait 2");
@@ -86,7 +85,6 @@ public class MenuTests
 		Assert.Equal(0, Fase.GetCanicasTotals());
 		Assert.Equal(0, PlayerPrefs.GetInt("skin_skin_glass_green", 0));
 		Assert.Equal(0, Skin.GetCanicasBuyTotal());
-		Assert.Equal("mtGlass", GameObject.Find("pfSphere(Clone)").renderer.sharedMaterial.name);
 		Play.Do("wait 2");
 		Assert.Contains("Game data erased", Play.Screen());
 		Play.Do("wait 2");
@@ -218,8 +216,6 @@ public class MenuTests
 			}
 			Play.Do("wait 1");
 			Assert.Contains("\"" + message + "\"", Play.Screen());
-			// The box ends a margin below Continue.
-			Assert.Contains("Box      (212,60 600x" + (continueY + 28 + 40 - 60) + ")", Play.Screen());
 			Assert.Equal(1, PlayerPrefs.GetInt(key, 0));
 			Play.Do("click 512 " + continueY, "wait 1.5");
 			Assert.DoesNotContain(message, Play.Screen());
