@@ -260,6 +260,8 @@ public class MenuController : MonoBehaviour
 		// Same value as C_FASE.
 		Estat = 0x01;
 		Fases.FlagActiu = true;
+		// pfBotoGroup's action ends here, so 3D input comes back as in MenuExit.
+		FlagActiu3D = true;
 	}
 	
 	public void SelectFactory()

@@ -51,7 +51,8 @@ public class MenuTests
 		Play.Do("wait 2");
 		Assert.Equal(rest, play.rotation);
 		Assert.Contains("\"1.Straight On\"", Play.Screen());
-		Play.Do("click pfBotoEnrrera", "wait 2");
+		// The group button slides the grid in again and leaves the other buttons working.
+		Play.Do("click pfBotoGroup", "wait 2", "click pfBotoEnrrera", "wait 2");
 		Assert.DoesNotContain("Straight On", Play.Screen());
 		AssertNear(new Vector3(2.2f, 3.2f, -6.8f), GameObject.Find("CameraMenu").transform.position);
 		Play.Do("click pfBotoGetFull", "wait 1");
