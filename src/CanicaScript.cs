@@ -689,6 +689,8 @@ public class CanicaScript : MonoBehaviour {
     iTween.ScaleTo(canicaEsfera, ht);
     
     game.ShotCancel();
+    // No turn until Mort2 has the marble back.
+    game.SetEstatProces();
     
 	}
 	

@@ -187,9 +187,13 @@ public class LevelTests
 	{
 		OpenLevel();
 		Play.Do(shot);
+		// A drag while the marble shrinks is no shot.
+		for (int i = 0; i < 300 && GameObject.Find("canicaEsfera").transform.localScale.x > 0.9f; i++) Play.Do("wait 0.0167");
+		Play.Do(Hole);
 		Assert.True(Most(5, () => -GameObject.Find("canicaEsfera").transform.localScale.x) > -0.1f);
 		Play.Do("wait 2");
 		Assert.True(Pos("pfCanicaPlayer").magnitude < 0.3f);
+		Assert.Contains("\"Shots: 1\"", Play.Screen());
 		Assert.Equal(1, PlayerPrefs.GetInt(kind));
 		Assert.Equal(1, PlayerPrefs.GetInt("Die"));
 		Assert.Contains("tex=circleSelect", Play.Screen());
