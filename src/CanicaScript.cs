@@ -408,7 +408,6 @@ public class CanicaScript : MonoBehaviour {
 		}
 		Audio.PlayCanica(Audio.step_back);
 		PreMort(string.Empty);
-		game.SetEstatProces();
 	}
 	
 	void OnGUI() {
