@@ -589,7 +589,7 @@ private int i;
 				Audio.PlayOneShot(Audio.summary, 3.0f);
 				
 				// Deixem el control a la camera
-				camScript.Estat = 2;
+				camScript.Estat = MouseOrbitKeyboard.C_FI;
 
 				// A esperar a que toqui el portal!!
 				Estat = C_FI_PROCES;
@@ -902,7 +902,7 @@ private int i;
 		flagMissatge = false;
 
 		// Deixem caure el fons
-		camScript.Estat = 1;
+		camScript.Estat = MouseOrbitKeyboard.C_PAUSE;
 
 		// Apaguem el viewport del joc, pero no del menu!
 		estatAnt = Estat;
@@ -928,7 +928,7 @@ private int i;
 	// Control del Menu
 	public void MenuClose(){
 		// Tornem la camera a lo de sempre!
-		camScript.Estat = 0;
+		camScript.Estat = MouseOrbitKeyboard.C_GAME;
 
 		// Activem la fase
 		Estat = estatAnt;
@@ -1171,8 +1171,8 @@ private int i;
 				rHelp.x = Shared.screenW - 125;
 				rHelp.width = 120;
 				// Plus works only once per level, when at least one shot exists and the marble
-				// script reports Estat 1. It undoes the last shot and its count.
-				if (canicaScript.Estat == 1 && shots > 0){
+				// is stopped. It undoes the last shot and its count.
+				if (canicaScript.Estat == CanicaScript.C_STOPPED && shots > 0){
 					if (Audio.ButtonNoTxt(rHelp, "botoPlus")){
 						flagPlusUsed = true;
 						canicaScript.StepBack();

@@ -257,8 +257,7 @@ public class MenuController : MonoBehaviour
 		vTweeen = new Vector3(0,Shared.screenH + Shared.botRodo,0);
 		TweeenValue(vTweeen, new Vector3(0, Shared.gridLevelMarginTop, 0), "", 0.0f);
 		Fases.Updatee(vTweeen.y);
-		// Same value as C_FASE.
-		Estat = 0x01;
+		Estat = C_FASE;
 		Fases.FlagActiu = true;
 		// pfBotoGroup's action ends here, so 3D input comes back as in MenuExit.
 		FlagActiu3D = true;
@@ -267,8 +266,7 @@ public class MenuController : MonoBehaviour
 	public void SelectFactory()
 	{
 		factory.Init();
-		// Same value as C_FACTORY.
-		Estat = 0x02;
+		Estat = C_FACTORY;
 	}
 	
 	void BotoExit()

@@ -453,7 +453,7 @@ public class MouseOrbitKeyboard : MonoBehaviour {
 	/// </summary>
 	void CamFiComplete() {
 		Estat = C_FI_ZOOM;
-		game.Estat = 6;
+		game.Estat = Game.C_FADE_OUT;
 	}
 	
 	/// <summary>
