@@ -250,7 +250,7 @@ public class CanicaScript : MonoBehaviour {
 					Estat = C_STOPPED;
 					EstatPhysics = C_PH_ON_SLEEP;
 					game.SetEstatTorn();
-					Audio.EstatCanica = 0u;
+					Audio.EstatCanica = Audio.C_PAUSE;
 				}
 			} else {
 				timeStopped = 0f;
@@ -284,13 +284,13 @@ public class CanicaScript : MonoBehaviour {
 					switch (sHelp) {
 					case "gespa":
 					case "gespaskew":
-						if (Audio.EstatCanica != 4u) {
-							Audio.EstatCanica = 4u;
+						if (Audio.EstatCanica != Audio.C_ROLL_GRASS) {
+							Audio.EstatCanica = Audio.C_ROLL_GRASS;
 						}
 						break;
 					default:
-						if (Audio.EstatCanica != 1u) {
-							Audio.EstatCanica = 1u;
+						if (Audio.EstatCanica != Audio.C_ROLL) {
+							Audio.EstatCanica = Audio.C_ROLL;
 						}
 						break;
 					}
@@ -299,8 +299,8 @@ public class CanicaScript : MonoBehaviour {
 				if (lastPhysicsMaterial != string.Empty) {
 					lastPhysicsMaterial = string.Empty;
 				}
-				if (Audio.EstatCanica != 2u) {
-					Audio.EstatCanica = 2u;
+				if (Audio.EstatCanica != Audio.C_AIR) {
+					Audio.EstatCanica = Audio.C_AIR;
 				}
 			}
 			
@@ -828,7 +828,7 @@ public class CanicaScript : MonoBehaviour {
 		    velocitySaved = goTeleportOrigen.transform.TransformDirection(velocitySaved);
 
 		    EstatPhysics = C_PH_OFF;
-		    Audio.EstatCanica = 0u;
+		    Audio.EstatCanica = Audio.C_PAUSE;
 			}
 		}
 	}
@@ -867,7 +867,7 @@ public class CanicaScript : MonoBehaviour {
     canicaBody.velocity = goTeleportDesti.transform.right * -velocitySaved.magnitude;
     
     Estat = C_PROCES;
-    Audio.EstatCanica = 2u;
+    Audio.EstatCanica = Audio.C_AIR;
     lastPhysicsMaterial = string.Empty;
 	}
 

@@ -554,7 +554,7 @@ private int i;
 						camScript.FlagRotacio = false;
 
 						// Sonido de canica
-						Audio.EstatCanica = 3;
+						Audio.EstatCanica = Audio.C_ENERGY;
 
 						// Estat de la canica seleccionada!!
 						Estat = C_SELECCIONADA;
@@ -642,7 +642,7 @@ private int i;
 
 	public void ShotCancel(){
 		// Sonido de canica
-		Audio.EstatCanica = 0;
+		Audio.EstatCanica = Audio.C_PAUSE;
 
 		// El cercle de seleccio
 		circleAlphaEnd = 1;
