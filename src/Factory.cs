@@ -835,7 +835,7 @@ public class Factory : MonoBehaviour
         else
         {
             // Only unowned, unselected items show the lock, marble icon and price.
-            if (sk.GetFlagHave() == 0) //encandara!
+            if (sk.GetFlagHave() == Shared.FALSE) //encandara!
             {
                 GUI.DrawTexture(new Rect(r.x + 88, r.y + 82, Shared.botRodo, Shared.botRodo), candau);
                 GUI.DrawTexture(new Rect(r.x + 2, r.y + 126, Shared.botRodoHalf, Shared.botRodoHalf), canicaPle);

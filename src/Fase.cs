@@ -257,7 +257,7 @@ public class Fase {
 	public void SetGua()
 	{
 		flagGua = true;
-		Shared.SetInt(GetStrFasePlayerPrefsGua(),1);
+		Shared.SetInt(GetStrFasePlayerPrefsGua(),Shared.TRUE);
 	}
 	
 	
