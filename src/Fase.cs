@@ -227,7 +227,7 @@ public class Fase {
 	{
 		int _differ = shots - shotsBest;
 		
-		float _idif = (float)_differ/(float)shotsDif;
+		float _idif = (float)_differ/shotsDif;
 		
 		float _fPercentage = 1-_idif;
 		

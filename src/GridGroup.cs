@@ -51,7 +51,7 @@ public class GridGroup {
   public int GetNumFolis() {
     // Rounds up so a partly filled last page still counts; 13 cells on a 4x3 grid gives 2 pages,
     // and 0 cells gives 0.
-    iHelp = Mathf.CeilToInt((float)numCells/(float)(numCols*numRows));
+    iHelp = Mathf.CeilToInt((float)numCells/(numCols*numRows));
 
     return iHelp;
   }
@@ -74,9 +74,9 @@ public class GridGroup {
 
   // cell pos X local
   public float GetCellPosX(int i) {
-    // Integer division already truncates before the cast, so the floor does not change the result;
+    // Integer division already truncates, so the floor does not change the result;
     // for non-negative i this is the page index, e.g. 4x3 grid, cell 25 gives 25/12 = 2.
-    idFoliQuePertanyCell = (int)Mathf.Floor((float)(i/(numCols*numRows)));
+    idFoliQuePertanyCell = (int)Mathf.Floor(i/(numCols*numRows));
 
     if(flagHor) {
       // Horizontal layout places pages side by side, each offset by a full page width plus
@@ -98,9 +98,9 @@ public class GridGroup {
     if(flagHor) {
       // The row within the page comes from the cell's index relative to its page's first cell;
       // cell 25 in a 4x3 grid is local index 1, row 0.
-      fHelp = cellDistY*Mathf.Floor((float)((i - idFoliQuePertanyCell*numCols*numRows)/numCols));
+      fHelp = cellDistY*Mathf.Floor((i - idFoliQuePertanyCell*numCols*numRows)/numCols);
     } else {
-      fHelp = cellDistY*Mathf.Floor((float)((i - idFoliQuePertanyCell*numCols*numRows)/numCols)) + idFoliQuePertanyCell*cellDistY*numRows+idFoliQuePertanyCell*groupMargin;
+      fHelp = cellDistY*Mathf.Floor((i - idFoliQuePertanyCell*numCols*numRows)/numCols) + idFoliQuePertanyCell*cellDistY*numRows+idFoliQuePertanyCell*groupMargin;
     }
 
 	return fHelp;
@@ -118,7 +118,7 @@ public class GridGroup {
 //---------------------------------------
 
   public int GetIdFoli(int _idCell) {
-    return (int)Mathf.Floor((float)(_idCell/(numCols*numRows)));
+    return (int)Mathf.Floor(_idCell/(numCols*numRows));
   }
 
 //---------------------------------------

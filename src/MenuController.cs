@@ -812,7 +812,7 @@ public class MenuController : MonoBehaviour
 		{
 			args.Add("oncomplete", "TweeenComplete");
 			Hashtable hash = new Hashtable();
-			hash.Add("crida", crida.ToString());
+			hash.Add("crida", crida);
 			args.Add("oncompleteparams", hash);
 		}
 		

@@ -34,7 +34,7 @@ public class boltFx : MonoBehaviour {	// per fer els llamps. Interessant no sols
 
 	public void Awake(){
 		if (noise == null)   noise = new Perlin();	
-		oneOverZigs = 1f / (float)zigs;		
+		oneOverZigs = 1f / zigs;		
 		// Automatic emission is off, so particles come only from the explicit Emit in On.
 		particleEmitter.emit = false;		
 		Off (); 
@@ -61,12 +61,12 @@ public class boltFx : MonoBehaviour {	// per fer els llamps. Interessant no sols
 		timey = Time.time * speed * 1.21688f;
 
 		for (i = 0; i < zigs; i++) {
-			position = Vector3.Lerp (posIni, posFi, oneOverZigs * (float)i);	
+			position = Vector3.Lerp (posIni, posFi, oneOverZigs * i);	
 			// The noise input is shifted by Time.time·speed·1.21688, so the shape changes every
 			// frame; the offset is only vertical.
 			offset = new Vector3 (0f, noise.Noise(timey + position.x, timey + position.y, timey + position.z), 0f );
 			porc = 1;	
-			porcPos = (float)i/(float)zigs;
+			porcPos = (float)i/zigs;
 			// With fade 0.2: i 5 gives porcPos 0.05 and porc 0.25; i 90 gives 0.1/0.2, which is
 			// 0.5; between 20% and 80% porc stays 1.
 			if (porcPos<fade) porc = porcPos/fade; 

@@ -73,7 +73,7 @@ public class boltFx2 : MonoBehaviour {	// per fer els llamps. Interessant no sol
 			// Distance 5 gives zigs 10, oneOverZigs 0.05 and num 22. Vertex index i maps to lerp
 			// factor 0.05·i, so the last pair (i 20) sits at the end point.
 			zigs = (int)Mathf.Round(Vector3.Distance(posIni, posFi) / oneZigEvery);
-			oneOverZigs = 1f / (float)zigs * 0.5f;	// * 0.5f perquè les línies són de 2 vértex
+			oneOverZigs = 1f / zigs * 0.5f;	// * 0.5f perquè les línies són de 2 vértex
 
 
 			// Two vertices per cross-section for zigs+1 cross-sections; each of the zigs quads has
@@ -149,7 +149,7 @@ public class boltFx2 : MonoBehaviour {	// per fer els llamps. Interessant no sol
 			porc = 1;	
 			// Goes from 0 at the first pair to 1 at the last; vertices.Length-2 is the index of
 			// the last pair.
-			porcPos = (float)i/(float)(vertices.Length-2); // porque hi ha tantes linies!
+			porcPos = (float)i/(vertices.Length-2); // porque hi ha tantes linies!
 			if (porcPos<fade) porc = porcPos/fade; 
 			else if (porcPos>(1-fade)) porc = (1-porcPos)/fade; 
 			// Toward the ends the width blends to scalMin; porc 0 gives exactly 0.05.
