@@ -186,10 +186,8 @@ public class Fase {
 	
 	public string GetFullName()
 	{
-        string stRet;
-        // The displayed number is 1-based.
-        stRet = (id + 1) + "." + nom;
-		return stRet;
+		// The displayed number is 1-based.
+		return (id + 1) + "." + nom;
 	}
 	
 	
@@ -237,9 +235,7 @@ public class Fase {
 		if(_fPercentage < 0)
 			_fPercentage = 0;
 		
-		int _numCanicas = Mathf.FloorToInt(_fPercentage*canicasMax);
-
-		return _numCanicas;
+		return Mathf.FloorToInt(_fPercentage*canicasMax);
 	}
 	
 	public  void SetCanicasAchieved(int shots)

@@ -417,28 +417,24 @@ public class Fases {
 	
 	public static string ShotsBest(){
 		f = arFases[idStrFase];
-		string s = f.shotsBest.ToString();
-		return s;
+		return f.shotsBest.ToString();
 	}
 	
 	public static string ShotsMin(){
 		f = arFases[idStrFase];
 		// The minimum shown is one less than the losing count. For example, shotsLoser 4 gives
 		// "3".
-		string s=(f.shotsLoser-1).ToString();
-		return s;
+		return (f.shotsLoser-1).ToString();
 	}
 	
 	public static string ShotsLose(){
 		f = arFases[idStrFase];
-		string s = f.shotsLoser.ToString();
-		return s;
+		return f.shotsLoser.ToString();
 	}
 	
 	public static int NumCanicas(int shots){
 		f = arFases[idStrFase];
-		int n = f.NumCanicas(shots);
-		return n;
+		return f.NumCanicas(shots);
 	}
 		
 	public static bool GetAllFlagGua(){
