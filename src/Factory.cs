@@ -671,10 +671,8 @@ public class Factory : MonoBehaviour
         grid.SetNumCells(ar.Count);
         GUI.BeginGroup(sli.rect);
         GUI.BeginGroup(sli.GetRectFoli());
-            i = 0;
-            // The earlier i = 0 is overwritten here. Only the cells
-            // CellToDrawFirst..CellToDrawLast (end exclusive) are visited, so long lists don't
-            // draw every page.
+            // Only the cells CellToDrawFirst..CellToDrawLast (end exclusive) are visited, so long
+            // lists don't draw every page.
             i = grid.CellToDrawFirst(sli);
             while (i < grid.CellToDrawLast(sli)) //$looplist
             {

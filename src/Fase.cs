@@ -111,7 +111,6 @@ public class Fase {
 			arTextures[canicasMax] = Resources.Load("Textures/n10") as Texture2D;
             int[] a = new int[] { 0, 5, 10, 15, 20, 25, 30, 38, 45, 55, 60, 70, 78, 85, 95, 105, 112, 120,130, 138, 145, 155, 162, 170, 178, 186, 190, 197, 204, 210, 216, 224, 230, 236 };
             arCanicasUnlock = new List<int>(a);
-			arTextures[0] = Resources.Load("Textures/n0") as Texture2D;
 		}
 	}
 	
@@ -127,11 +126,7 @@ public class Fase {
 		int _shots = Shared.GetInt(GetStrFasePlayerPrefsShots(), Shared.FALSE);
 		
 		if(_shots > 0)
-		{
-			canicasAchieved = 0;
-			if(_shots > 0)
-				canicasAchieved = NumCanicas(_shots);
-		}
+			canicasAchieved = NumCanicas(_shots);
 
 		if(Shared.GetInt(GetStrFasePlayerPrefsPlus(), Shared.FALSE) == Shared.TRUE)
 			flagPlus = true;

@@ -238,7 +238,6 @@ public class Fases {
 		// below must stay paired with them, or IMGUI raises a layout error.
 		GUI.BeginGroup(sli.rect);
 		GUI.BeginGroup(sli.GetRectFoli());
-		i															= 0;
 		// Only cells from the visible page range are visited. Cells outside the slide bounds are
 		// skipped, so partly scrolled pages do not draw over the buttons.
 		i															= grid.CellToDrawFirst(sli);

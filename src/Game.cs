@@ -346,7 +346,6 @@ private int i;
 		fFletxaAlpha(0.0f);
 
 		// GUI
-		guiSkin = (GUISkin)Resources.Load("skCanicas");
 		game = this.GetComponent<Game>();
 		guiShots = (Texture2D)Resources.Load("Textures/guiShots");
 		txPlusInactive = (Texture2D)Resources.Load("Textures/Gui/botoPlusInactive");
@@ -1156,7 +1155,6 @@ private int i;
 			// el boto d'angular: sempre ocupa el mateix temps en la UI
 			rHelp = new Rect(Shared.screenW - 207, 100, 202, 120);
 			if( Fases.GetFlagAngleAccepted() ){
-				rHelp = new Rect(Shared.screenW - 207, 100, 202, 120);
 				if( FlagAngle ){
 					if (Audio.ButtonNoTxt(rHelp, "botoAngleDiagonal")) FlagAngle = false;
 				}
