@@ -1063,8 +1063,8 @@ public class Factory : MonoBehaviour
     /// </summary>
     void TweeenComplete(System.Object value)
     {
-        Hashtable estats = (Hashtable)value;
-        string crida = (string)estats["crida"];
+        Hashtable param = (Hashtable)value;
+        string crida = (string)param["crida"];
         switch (crida)
         {
             case "menu":

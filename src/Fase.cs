@@ -235,12 +235,12 @@ public class Fase {
 	
 	public  void SetCanicasAchieved(int shots)
 	{
-		int _prev = NumCanicas(shots);
+		int _numCanicas = NumCanicas(shots);
 		
 		// Only an improvement is stored, and the stored value is shots.
-		if(_prev > canicasAchieved)
+		if(_numCanicas > canicasAchieved)
 		{
-			canicasAchieved = _prev;
+			canicasAchieved = _numCanicas;
 			Shared.SetInt(GetStrFasePlayerPrefsShots(),shots );
 		}
 	}
