@@ -1,5 +1,5 @@
-// Jobs 8-18: a level, reached from the menu and played as its user plays it (drags from the
-// marble at the points of the example's level layout); then the rules those jobs rest on.
+// A level, reached from the menu and played as its user plays it (drags from the marble at the
+// points of the example's level layout); then the rules that play rests on.
 using System;
 using System.IO;
 using System.Text.RegularExpressions;

@@ -1,4 +1,4 @@
-// Jobs 2-7 (the menu: opening panel, 3D buttons, options, sound switches, level grid, factory)
+// The menu (opening panel, 3D buttons, options, sound switches, level grid, factory)
 // and the rules they rest on (MenuController start states, Skin, GridGroup, Slide).
 using System.Linq;
 using UnityEngine;

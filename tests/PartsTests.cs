@@ -1,5 +1,5 @@
-// Jobs 19-24: the fade texture, the decorations, the old gate, the particle bolt, SmoothRandom and the
-// level XML writer; then XMLTrunyoWriter's rules.
+// The other parts: the fade texture, the decorations, the old gate, the particle bolt,
+// SmoothRandom and the level XML writer; then XMLTrunyoWriter's rules.
 using System.Globalization;
 using System.Xml;
 using UnityEngine;
@@ -7,7 +7,7 @@ using Xunit;
 
 public class PartsTests
 {
-	// Job 19: the fade draws full-screen from each level load and its object goes 3 s after it.
+	// The fade draws full-screen from each level load and its object goes 3 s after it.
 	[Fact]
 	public void FadeTextureFadesOutAfterLoadThenGoes()
 	{
@@ -30,7 +30,7 @@ public class PartsTests
 		Assert.Contains("tex=txFadeLevel alpha=0.5", Play.Screen());
 	}
 
-	// Job 20: the satellite turns at 360/periode degrees a second with its child's facing held;
+	// The satellite turns at 360/periode degrees a second with its child's facing held;
 	// the billboards face the camera, all alike, and follow it when it orbits.
 	[Fact]
 	public void SatelliteSpinsAndBillboardsFaceTheCamera()
@@ -66,7 +66,7 @@ public class PartsTests
 		Assert.Equal(0, Vector3.Angle(a1.forward, a2.forward), 3);
 	}
 
-	// Job 20, scene "cub": a horizontal drag spins the cube round the world's up, friction slows it;
+	// Scene "cub": a horizontal drag spins the cube round the world's up, friction slows it;
 	// the Hola button prints Hola.
 	[Fact]
 	public void CubeSpinsOnDragAndSaysHola()
@@ -88,7 +88,7 @@ public class PartsTests
 		Assert.Contains("print: Hola", Play.Reports);
 	}
 
-	// Job 21: the old gate's door rises on fOpen, falls timeOpened after fClose unless permanent,
+	// The old gate's door rises on fOpen, falls timeOpened after fClose unless permanent,
 	// and opens on collision only when set to.
 	[Fact]
 	public void OldGateOpensClosesAfterCountdownUnlessPermanent()
@@ -136,7 +136,7 @@ public class PartsTests
 		return p;
 	}
 
-	// Job 22: On emits 100 particles from the start towards the end, shifted up or down only;
+	// boltFx: On emits 100 particles from the start towards the end, shifted up or down only;
 	// Anim reshapes them as time goes and for new ends; Off clears them, the next On emits anew.
 	[Fact]
 	public void BoltEmitsBetweenPointsReshapesAndClears()
@@ -175,7 +175,7 @@ public class PartsTests
 		Assert.Equal(100, pe.particles.Length);
 	}
 
-	// Job 23: the values are the same within a frame, change a little a frame and more over
+	// SmoothRandom: the values are the same within a frame, change a little a frame and more over
 	// seconds; the three components differ, and a double speed runs the same path twice as fast.
 	[Fact]
 	public void SmoothRandomDriftsWithTime()
@@ -199,7 +199,7 @@ public class PartsTests
 		Assert.NotEqual(g0, SmoothRandom.Get(50));
 	}
 
-	// Job 24: the level's pieces written as one XML text, read back by an XML parser.
+	// The level's pieces written as one XML text, read back by an XML parser.
 	[Fact]
 	public void XmlWriterWritesTheLevelPieces()
 	{
