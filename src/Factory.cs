@@ -427,7 +427,6 @@ public class Factory : MonoBehaviour
         }
         arSkins["glass"].Buy();
         skin = arSkins["glass"];
-        AssignSkin();
 
         foreach (Skin _sk in arShapes.Values)
         {
