@@ -74,9 +74,8 @@ public class GridGroup {
 
   // cell pos X local
   public float GetCellPosX(int i) {
-    // Integer division already truncates, so the floor does not change the result;
-    // for non-negative i this is the page index, e.g. 4x3 grid, cell 25 gives 25/12 = 2.
-    idFoliQuePertanyCell = (int)Mathf.Floor(i/(numCols*numRows));
+    // The page index, e.g. 4x3 grid, cell 25 gives 25/12 = 2.
+    idFoliQuePertanyCell = GetIdFoli(i);
 
     if(flagHor) {
       // Horizontal layout places pages side by side, each offset by a full page width plus
